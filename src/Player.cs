@@ -12,9 +12,9 @@ public class Player : MonoBehaviour
     //the margin below the camera at which things are gone, Stair and Coin use it too
     public float deathCheckDiff = 6f;
 
-    public float speed = 3f;
-    public float jumpSpeed = 9f;
-    public float gravity = 20f;
+    public float speed = 2f;
+    public float jumpSpeed = 10f;
+    public float gravity = 25f;
 
     //stairs flown by the two jump boosts and the seconds the flight takes
     public int firstJumpBoost = 25;
