@@ -147,7 +147,7 @@ namespace UnityEngine
                 {
                     string path = string.Join("/", Path(t));
                     string shown = t.GetComponent<TextMeshProUGUI>()?.text ?? t.GetComponent<TMP_InputField>()?.text;
-                    if (shown != null)
+                    if (!string.IsNullOrEmpty(shown))
                         text.AppendLine(path + ": " + shown);
                     var image = t.GetComponent<Image>();
                     if (image != null && image.fillAmount < 1)
