@@ -187,7 +187,7 @@ public class BeforeGameOver : MonoBehaviour
 
     public void onClickVideo()
     {
-        adManager.UserOptToWatchAdCoin();
+        adManager.UserOptToWatchContinueAd();
         adStarted = true;
     }
 
