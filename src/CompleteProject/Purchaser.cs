@@ -36,6 +36,7 @@ namespace CompleteProject
 
             // Add a product to sell / restore by way of its identifier, associating the general identifier
             // with its store-specific identifiers.
+            builder.AddProduct(gold_100, ProductType.Consumable);
             builder.AddProduct(remove_ads, ProductType.NonConsumable);
 
             // Kick off the remainder of the set-up with an asynchrounous call, passing the configuration
@@ -159,7 +160,7 @@ namespace CompleteProject
             {
                 // The consumable item has been successfully purchased.
                 Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
-
+                GameObject.Find("GameManager").GetComponent<ScoreManager>().addGold(100);
             }
             // Or ... a non-consumable product has been purchased by this user.
             else if (String.Equals(args.purchasedProduct.definition.id, remove_ads, StringComparison.Ordinal))
