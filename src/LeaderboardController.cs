@@ -331,7 +331,7 @@ public class LeaderboardController : MonoBehaviour
 			FirebaseAnalytics.LogEvent(
 				FirebaseAnalytics.EventPostScore,
 				new Parameter[] {
-					new Parameter(FirebaseAnalytics.ParameterCharacter, PlayerPrefs.GetInt("SpriteName")),
+					new Parameter(FirebaseAnalytics.ParameterCharacter, PlayerPrefs.GetString("SpriteName")),
 					new Parameter(FirebaseAnalytics.ParameterScore, PlayerPrefs.GetInt("BestScore"))
 				});
 			
