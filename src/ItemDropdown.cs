@@ -63,6 +63,7 @@ public class ItemDropdown : MonoBehaviour
     // Accessed from 'X' button on top right
     public void Close()
     {
+        PlayerPrefs.SetInt("Expanded", 0);
         nextItem.gameObject.SetActive(true);
         gameObject.SetActive(false);
     }
