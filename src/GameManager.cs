@@ -422,7 +422,7 @@ public class GameManager : MonoBehaviour
             howtoplayPanel.transform.GetChild(1).gameObject.SetActive(true);
             howtoplayPanel.SetActive(false);
             gamePlayMenu.SetActive(true);
-            
+            adManager.showBanner();
      
         }
         else
