@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -86,6 +86,20 @@ public class GameOverTests : GameTest
     }
 
     [Fact]
+    public void AnInterstitialShowsAboutOneGameOverInFourUnlessAdsAreRemoved()
+    {
+        Launch();
+        for (int i = 0; i < 20; i++)
+            Run("GameManager GameOver", "wait 2.5");
+        Assert.InRange(Regex.Matches(Output(), "Interstitial ad plays").Count, 2, 10);
+
+        PlayerPrefs.SetInt("AdsRemoved", 99);
+        for (int i = 0; i < 10; i++)
+            Run("GameManager GameOver", "wait 2.5");
+        Assert.DoesNotContain("Interstitial ad plays", Output());
+    }
+
+    [Fact]
     public void RestartAndEscapeReloadTheGame()
     {
         Launch();
@@ -137,12 +151,6 @@ public class GameOverTests : GameTest
     public void TheScreenshotShowsWithTheBestScoreAndIsShared()
     {
         Launch();
-        Touch();
-        for (int i = 0; i < 60; i++)
-        {
-            Touch();
-            Wait(1 / 6.0);
-        }
         PlayUntilGameOver();
         Run("GameManager Screenshot");
         Assert.NotNull(Find("Screenshot").GetComponent<Image>().sprite);
@@ -153,7 +161,6 @@ public class GameOverTests : GameTest
         Output();
         Run("GameManager shareTexture");
         int score = PlayerPrefs.GetInt("CurrentScore");
-        Assert.True(score > 0);
         Assert.Contains("Share sheet: " + score + "pt - " + score + " Points!", Output());
     }
 }

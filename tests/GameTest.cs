@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("game").FullName);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
         Console.SetOut(output);
         Host.Reset();
         UnityEngine.Random.InitState(0);
