@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float step = 1 / 60f;
+        internal const float step = 1 / 60f;
         public static bool quit;
 
         internal static List<GameObject> objects = new List<GameObject>();
@@ -377,7 +377,7 @@ namespace UnityEngine
                 c.wait = current;
                 c.frame = frame;
                 c.tick = ++tick;
-                c.until = time + (current as WaitForSeconds)?.seconds ?? 0;
+                c.until = current is WaitForSeconds wait ? time + wait.seconds : 0;
                 return;
             }
         }
