@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Firebase.Database;
 using UnityEngine;
@@ -67,7 +68,10 @@ public class LeaderboardTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("HighScoreSubmit"));
 
         using var server = new HttpListener();
-        int port = new System.Random().Next(20000, 60000);
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
         Task.Run(() => server.GetContext().Response.Close());
