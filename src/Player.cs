@@ -62,6 +62,7 @@ public class Player : MonoBehaviour
         if (alreadyDead && firstDeath && !gameOver)
         {
             gameOver = true;
+            scoreManager.hsUpdater();
             gameManager.GameOver();
         }
     }

@@ -157,6 +157,7 @@ public class GameOverTests : GameTest
         Assert.NotNull(Find("UpperBestScore"));
         Assert.Null(Find("BestScore"));
         Assert.True(Find("UpperBest").GetComponent<Animator>().GetBool("bestScore"));
+        Assert.Equal(PlayerPrefs.GetInt("BestScore").ToString(), Text("UpperBestScore"));
 
         Output();
         Run("GameManager shareTexture");
