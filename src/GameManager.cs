@@ -274,6 +274,7 @@ public class GameManager : MonoBehaviour
 
     public void RateUsNo()
     {
+        PlayerPrefs.SetInt("GameOverSet", 0);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
     

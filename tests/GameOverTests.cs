@@ -131,6 +131,9 @@ public class GameOverTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("RateUs"));
         Run("GameManager RateUsNo", "wait 0.1");
         Assert.Null(Find("GameOver"));
+        Run("key Escape");
+        Assert.True(Host.quit, "Escape quits from the fresh menu");
+        Host.quit = false;
 
         PlayerPrefs.SetInt("PlayCount", 39);
         PlayUntilGameOver();
