@@ -80,6 +80,7 @@ public class GameManager : MonoBehaviour
             }
 
             // Start with Popup Open if the player has not played before
+            PlayerPrefs.SetInt("OtherPage", 1);
             howtoplayPanel.SetActive(true);        
 
         }

@@ -125,6 +125,7 @@ public class GameOverTests : GameTest
         PlayerPrefs.SetInt("PlayCount", 19);
         PlayerPrefs.SetInt("RateUsBlock", 2);
         Launch();
+        Run("GameManager HowToPlay2nd");
         PlayUntilGameOver();
         Run("GameManager Restart");
         Assert.NotNull(Find("RateUs"));

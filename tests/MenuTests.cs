@@ -31,7 +31,10 @@ public class MenuTests : GameTest
     {
         Launch();
         Assert.NotNull(Find("Page2"));
-        Run("GameManager HowToPlay2nd", "GameManager HowToPlayToggle");
+        Run("key Escape");
+        Assert.Null(Find("HowToPlay"));
+        Assert.False(Host.quit, "Escape closes the first launch's page");
+        Run("GameManager HowToPlayToggle");
         Assert.NotNull(Find("Page2"));
         Assert.Null(Find("Menu"));
         Run("GameManager HowToPlay2nd");
