@@ -1,8 +1,14 @@
 // The start: registers the two scenes, loads scene 0 and runs one frame for each typed command until the input
-// ends or the game quits.
+// ends or the game quits. With the argument wheel, it runs the wheel example instead.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+
+if (args.Length > 0 && args[0] == "wheel")
+{
+    Wheel.Run();
+    return;
+}
 
 Host.Reset();
 Scenes.Register();
