@@ -34,7 +34,7 @@ public static class Wheel
         while ((line = Console.ReadLine()) != null)
         {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length != 2 || !double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds)
+            if (words.Length != 2 || !double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _)
                 || (words[0] != "UpArrow" && words[0] != "DownArrow" && words[0] != "wait"))
             {
                 Console.WriteLine("Cannot run '" + line.Trim() + "': say UpArrow S, DownArrow S or wait S");
@@ -42,8 +42,7 @@ public static class Wheel
             }
             if (words[0] != "wait")
                 Host.HoldKey(Enum.Parse<KeyCode>(words[0]), true);
-            for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
-                Host.Frame();
+            Commands.Run("wait " + words[1]);
             if (words[0] != "wait")
                 Host.HoldKey(Enum.Parse<KeyCode>(words[0]), false);
             Console.WriteLine("_MotionAmount: " + renderer.material.GetFloat(motionAmount).ToString("0.###", CultureInfo.InvariantCulture));
