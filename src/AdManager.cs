@@ -12,6 +12,9 @@ public class AdManager : MonoBehaviour
     InterstitialAd interstitial;
     RewardBasedVideoAd rewardBasedVideo;
     RewardBasedVideoAd continueWithAdsReward;
+    // Both videos are the one shared RewardBasedVideoAd.Instance, so every handler fires for either video. This
+    // says which one was shown, so only its own handlers act.
+    bool continueVideo;
 
     bool forOnce = true;
 
@@ -99,6 +102,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
+        if (continueVideo) return;
 
 
         RequestRewardBasedVideo();
@@ -106,6 +110,7 @@ public class AdManager : MonoBehaviour
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
+        if (continueVideo) return;
         // Grants 40 gold and logs the same amount to analytics. Keep both numbers in step.
         GameObject.Find("GameManager").GetComponent<ScoreManager>().addGold((int)40);
         FirebaseAnalytics.LogEvent(
@@ -124,6 +129,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void HandleContinueVideoClosed(object sender, System.EventArgs args)
     {
+        if (!continueVideo) return;
         if (PlayerPrefs.GetInt("ContinueEarned") == 1)
         {
             Debug.Log("Continue Earned 1 imiş.");
@@ -148,6 +154,7 @@ public class AdManager : MonoBehaviour
 
     public void HandleContinueVideoRewarded(object sender, Reward args)
     {
+        if (!continueVideo) return;
         PlayerPrefs.SetInt("ContinueEarned", 1);
     }
     /// <summary>
@@ -224,6 +231,7 @@ public class AdManager : MonoBehaviour
     {
         if (rewardBasedVideo.IsLoaded())
         {
+            continueVideo = false;
             rewardBasedVideo.Show();
         }
         else
@@ -238,6 +246,7 @@ public class AdManager : MonoBehaviour
     {
         if(continueWithAdsReward.IsLoaded())
         {
+            continueVideo = true;
             continueWithAdsReward.Show();
         }
         else

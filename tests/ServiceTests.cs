@@ -11,6 +11,7 @@ public class ServiceTests : GameTest
         Assert.Contains("Rewarded video plays", Output());
         Assert.Equal(40, PlayerPrefs.GetInt("Gold"));
         Assert.Equal("40", Text("Coins"));
+        Assert.Equal(0, PlayerPrefs.GetInt("ContinueEarned"));
     }
 
     [Fact]
@@ -25,7 +26,7 @@ public class ServiceTests : GameTest
         Assert.DoesNotContain("Rewarded video plays", Output());
     }
 
-    // The continue video, not the gold one, plays, and its close clears adStarted so the round goes on.
+    // The continue video, not the gold one, plays and pays no gold, and its close clears adStarted so the round goes on.
     [Fact]
     public void TheVideoContinuesTheRound()
     {

@@ -99,8 +99,10 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<Reward> OnAdRewarded;
 
-        // Each read hands out its own video, with its own ad unit and handlers.
-        public static RewardBasedVideoAd Instance => new RewardBasedVideoAd();
+        // One video for the whole app, as the plugin has: every read hands out the same object. A fresh start of the
+        // player (Host.Reset) drops it.
+        internal static RewardBasedVideoAd instance;
+        public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
 
         public void LoadAd(AdRequest request, string adUnitId) => Load();
 

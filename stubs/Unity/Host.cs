@@ -62,6 +62,7 @@ namespace UnityEngine
             time = realtime = fixedTime = 0;
             Time.timeScale = 1;
             quit = false;
+            GoogleMobileAds.Api.RewardBasedVideoAd.instance = null;
             PlayerPrefs.Load();
             SynchronizationContext.SetSynchronizationContext(context);
         }
