@@ -187,8 +187,8 @@ public class BeforeGameOver : MonoBehaviour
 
     public void onClickVideo()
     {
-        adManager.UserOptToWatchContinueAd();
         adStarted = true;
+        adManager.UserOptToWatchContinueAd();
     }
 
     public void OnPointerDown()

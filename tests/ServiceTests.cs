@@ -15,7 +15,7 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void WithNoVideoReadyTheTryLaterPopupShows()
+    public void WithNoVideoReadyTheTryLaterPopupShowsAndTheCountdownGoesOn()
     {
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
@@ -24,6 +24,12 @@ public class ServiceTests : GameTest
         Run("GameManager noViewAdClose");
         Assert.Null(Find("TryLater"));
         Assert.DoesNotContain("Rewarded video plays", Output());
+
+        // A fall before a video is ready: the video button lets the countdown run out into the game over.
+        Touch();
+        Find("Player").transform.position = new Vector3(0, -10);
+        Run("wait 0.1", "BeforeGameOver onClickVideo", "wait 7");
+        Assert.NotNull(Find("GameOver"));
     }
 
     // The continue video, not the gold one, plays and pays no gold, and its close clears adStarted so the round goes on.
