@@ -27,6 +27,11 @@ public class NotificationSystem : MonoBehaviour
                 ScheduleLocalNotification();
             }
         }
+        else
+        {
+            // Notifications are off: the ones an earlier session scheduled are cancelled too.
+            Notifications.CancelAllPendingLocalNotifications();
+        }
     }
 
 

@@ -61,6 +61,8 @@ public class ServiceTests : GameTest
 
         PlayerPrefs.SetInt("Notifications", 0);
         Run("GameManager Restart", "wait 0.1");
-        Assert.DoesNotContain("Notification in", Output());
+        string off = Output();
+        Assert.DoesNotContain("Notification in", off);
+        Assert.Contains("2 pending notifications cancelled", off);
     }
 }

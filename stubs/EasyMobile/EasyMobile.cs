@@ -1,5 +1,5 @@
-// Stand-in for EasyMobile's device services: local notifications kept as pending and printed, a blank screenshot
-// (there is no renderer) and a printed share sheet.
+// Stand-in for EasyMobile's device services: local notifications kept as pending, printed as they are scheduled
+// or cancelled, a blank screenshot (there is no renderer) and a printed share sheet.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,7 +18,13 @@ namespace EasyMobile
 
         public static void Init() => initialized = true;
         public static bool IsInitialized() => initialized;
-        public static void CancelAllPendingLocalNotifications() => pending.Clear();
+
+        public static void CancelAllPendingLocalNotifications()
+        {
+            if (pending.Count > 0)
+                Console.WriteLine(pending.Count + " pending notifications cancelled");
+            pending.Clear();
+        }
 
         public static void ScheduleLocalNotification(TimeSpan delay, NotificationContent content)
         {
