@@ -64,6 +64,7 @@ public class ItemDropdown : MonoBehaviour
     public void Close()
     {
         PlayerPrefs.SetInt("Expanded", 0);
+        content.sizeDelta = new Vector2(content.sizeDelta.x, 800);
         nextItem.gameObject.SetActive(true);
         gameObject.SetActive(false);
     }

@@ -80,12 +80,14 @@ public class ShopTests : GameTest
         Assert.Contains("PowerUps/NoFundsText(Clone): NOT ENOUGH GOLD!", Host.ScreenText());
     }
 
-    // Closing an expanded item with its X clears Expanded, so another item expands afterwards.
+    // Closing an expanded item with its X clears Expanded and shrinks the list back, so another item expands afterwards.
     [Fact]
     public void AnotherItemExpandsAfterTheXClosedOne()
     {
         Launch();
-        Run("PowerUp1 OnClickItem", "PowerUp1Expanded Close", "PowerUp3 OnClickItem");
+        Run("PowerUp1 OnClickItem", "PowerUp1Expanded Close");
+        Assert.Equal(800, ((RectTransform)Find("Content").transform).sizeDelta.y);
+        Run("PowerUp3 OnClickItem");
         Assert.NotNull(Find("PowerUp1"));
         Assert.NotNull(Find("PowerUp3Expanded"));
     }
