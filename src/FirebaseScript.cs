@@ -16,6 +16,7 @@ public class FirebaseScript : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(this);
 
