@@ -33,10 +33,13 @@ public class UnscaledParticle : MonoBehaviour {
 
     IEnumerator DestroyAfterSecond()
     {
-        // Realtime wait, so destruction still happens one second after enabling even when game
-        // time is paused.
+        // Realtime wait, so destruction (or only deactivation, with OnlyDeactivate) still happens one
+        // second after enabling even when game time is paused.
         yield return new WaitForSecondsRealtime(1f);
 
-        Destroy(gameObject);
+        if (OnlyDeactivate)
+            gameObject.SetActive(false);
+        else
+            Destroy(gameObject);
     }
 }
