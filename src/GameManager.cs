@@ -499,7 +499,11 @@ public class GameManager : MonoBehaviour
             timerObj.GetComponent<Image>().color = Color.yellow;
         }
 
-        // start timer
+        // start timer; a timer still running stops first
+        if (lastTimerCoroutine != null)
+        {
+            StopCoroutine(lastTimerCoroutine);
+        }
         lastTimerCoroutine = StartCoroutine(TimerEnum(sec));
     }
 
