@@ -213,7 +213,7 @@ public class LeaderboardController : MonoBehaviour
 			{
 				loadingText.GetComponent<TextMeshProUGUI>().text = "An Error Occured. <br> We are trying to fix the problem. <br> <br> Please be patience. <sprite=0>";				
 				// Handle the error...
-				FirebaseAnalytics.LogEvent(task.Result.ToString());
+				FirebaseAnalytics.LogEvent(task.Exception.ToString());
 			}
 			else if (task.IsCompleted)
 			{
@@ -273,7 +273,7 @@ public class LeaderboardController : MonoBehaviour
 		{
 			if (task.IsFaulted)
 			{
-				FirebaseAnalytics.LogEvent(task.Result.ToString());
+				FirebaseAnalytics.LogEvent(task.Exception.ToString());
 				// Handle the error...
 			}
 			else if (task.IsCompleted)
