@@ -29,7 +29,7 @@ public class SubmitHighScore : MonoBehaviour {
         WWW www = new WWW(webUrl + publicCodeForBan + "/pipe-get/" 
                                 + WWW.EscapeURL(PlayerPrefs.GetString("HighScoreName")));
             yield return www;
-            if (string.IsNullOrEmpty(www.text))
+            if (string.IsNullOrEmpty(www.text) || !www.text.Contains("|"))
             {
                 yield break;
             }
